@@ -92,8 +92,9 @@ namespace AppServer
 
         public void AS_Execute(string ProviderName, string CommandText, ref object Params, ref object OwnerData)
         {
-            Provider(ProviderName).Add(CommandText);
-            Params = Providers[ProviderName].Count;
+            List<string> records = Provider(ProviderName);
+            records.Add(CommandText);
+            Params = records.Count;
         }
 
         public int ProgramLogin(object[] pDataIN, out object[] pDataOUT, out string pStError)
