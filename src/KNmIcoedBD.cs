@@ -65,14 +65,8 @@ namespace KNmIcoedBD
                 }else{
                     return returnAS_ApplyUpdates;
                 }
-            } catch (TimeoutException) {
-                InicializaServer();
-                object returnAS_ApplyUpdates = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors,out ErrorCount, ref OwnerData);
-                if (returnAS_ApplyUpdates == null) {
-                    return DBNull.Value;
-                }else{
-                    return returnAS_ApplyUpdates;
-                }
+            } catch (TimeoutException ex) {
+                throw new COMException(ex.GetType().FullName+Message);
             } catch (Exception ex) {
                 throw new COMException(ex.GetType().FullName + ex.Message);
             }
@@ -222,11 +216,11 @@ namespace KNmIcoedBD
             } catch(System.ServiceModel.CommunicationException ex) {
                 p_data_out = 0;
                 p_txtError = ex.Message;
-                return 0;
+                return 1;
             } catch(TimeoutException ex) {
                 p_data_out = 0;
                 p_txtError = ex.Message;
-                return 0;
+                return 1;
             } catch(Exception ex) {
                 throw new COMException(ex.Message);
             }
@@ -346,11 +340,8 @@ namespace KNmIcoedBD
                 int returnEjecutarSQL = com.EjecutarSQL((object[])pDataIN, out object[] temp, out pStError);
                 pDataOUT = temp;
                 return returnEjecutarSQL;
-            } catch (TimeoutException) {
-                InicializaServer();
-                int returnEjecutarSQL = com.EjecutarSQL((object[])pDataIN, out object[] temp, out pStError);
-                pDataOUT = temp;
-                return returnEjecutarSQL;
+            } catch (TimeoutException ex) {
+                throw new COMException(ex.GetType().FullName + "  " + Message);
             } catch(Exception ex) {
                 throw new COMException(ex.GetType().FullName + "  " + ex.Message);
             }

@@ -182,19 +182,26 @@ namespace KNmIcoedBD.Tests
         {
             Write("kept");
             Login(client, "ana", out object dataOut, out string txtError);
-            KNmIcoed notRetrying = new KNmIcoed(), refused = new KNmIcoed();
-            notRetrying.Set_Appserver("localhost", port.ToString());
-            Login(notRetrying, "ana", out dataOut, out txtError);
-            refused.Set_Appserver("localhost", port.ToString());
-            Login(refused, "", out dataOut, out txtError);
+            KNmIcoed notRetrying = new KNmIcoed(), refused = new KNmIcoed(), writing = new KNmIcoed(), running = new KNmIcoed();
+            foreach (KNmIcoed icoed in new[] {notRetrying, refused, writing, running}) {
+                icoed.Set_Appserver("localhost", port.ToString());
+                Login(icoed, icoed == refused ? "" : "ana", out dataOut, out txtError);
+            }
             host.Close();
             host = AppServer.AppServer.Open(port);
 
             Assert.Equal("kept", Read(out int recsOut));
             COMException ex = Assert.Throws<COMException>(() => notRetrying.Generic(new object[] {"a"}, out dataOut));
             Assert.Contains("El tiempo de inactividad ha sido superado", ex.Message);
-            ex = Assert.Throws<COMException>(() => refused.EjecutarSQL(new object[] {"select 1"}, out dataOut, out txtError));
+            object parameters = DBNull.Value;
+            ex = Assert.Throws<COMException>(() => refused.AS_GetRecords(provider, -1, out recsOut, 0, "", ref parameters, ref ownerData));
             Assert.Equal("No user name given", ex.Message);
+            // Mono reports the dropped connection as a timeout: a write that timed out may have been applied, so it is not sent again.
+            ex = Assert.Throws<COMException>(() => writing.AS_ApplyUpdates(provider, Encoding.UTF8.GetBytes("again"), 0, out int errorCount, ref ownerData));
+            Assert.Contains("El tiempo de inactividad ha sido superado", ex.Message);
+            ex = Assert.Throws<COMException>(() => running.EjecutarSQL(new object[] {"select 1"}, out dataOut, out txtError));
+            Assert.Contains("El tiempo de inactividad ha sido superado", ex.Message);
+            Assert.Equal("kept", Read(out recsOut));
         }
     }
 }
