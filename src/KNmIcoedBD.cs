@@ -8,7 +8,7 @@ namespace KNmIcoedBD
     [Guid("ECE6983D-7CF3-45FB-9AAF-CB93902B88EC")]
     public interface IKNmIcoed
     {
-        void Set_Appserver(string valueA, string valueB);
+        void Set_Appserver(string host, string port);
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
         DateTime BuscarFechaServidor();
@@ -28,8 +28,8 @@ namespace KNmIcoedBD
         private object g_data_in;
         private object g_data_out;
         private string g_Txterror;
-        private string g_valueA;
-        private string g_valueB;
+        private string g_host;
+        private string g_port;
 
         private string Message = "El tiempo de inactividad ha sido superado, por favor ingrese nuevamente";
         
@@ -39,7 +39,7 @@ namespace KNmIcoedBD
 
         private void InicializaServer()
         {
-            Set_Appserver(g_valueA, g_valueB);
+            Set_Appserver(g_host, g_port);
             if (ProgramLogin(g_data_in, out g_data_out, out g_Txterror) == 1)
             {
                 throw new COMException(g_Txterror);
@@ -196,11 +196,11 @@ namespace KNmIcoedBD
             }
         }
         
-        public void Set_Appserver(string valueA, string valueB)
+        public void Set_Appserver(string host, string port)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
-            ServiceReference.IAppServerWcfService temp = new KactusDiscovery.ServiceWrapper<ServiceReference.IAppServerWcfService>(valueA, valueB).Channel;
+            g_host = host;
+            g_port = port;
+            ServiceReference.IAppServerWcfService temp = new KactusDiscovery.ServiceWrapper<ServiceReference.IAppServerWcfService>(host, port).Channel;
             com = temp;
         }
 
