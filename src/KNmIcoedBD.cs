@@ -83,7 +83,7 @@ namespace KNmIcoedBD
             }
             
             object[] arrParams;
-            if (Params is object[] && !(Params is DBNull)) {
+            if (Params is object[]) {
                 arrParams = (object[])Params;
             }else{
                 arrParams = new object[1] {Params};
@@ -200,17 +200,16 @@ namespace KNmIcoedBD
         {
             g_host = host;
             g_port = port;
-            ServiceReference.IAppServerWcfService temp = new KactusDiscovery.ServiceWrapper<ServiceReference.IAppServerWcfService>(host, port).Channel;
-            com = temp;
+            com = new KactusDiscovery.ServiceWrapper<ServiceReference.IAppServerWcfService>(host, port).Channel;
         }
 
         public int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError)
         {
             try {
                 g_data_in = p_data_in;
-                int temp = com.ProgramLogin((object[])p_data_in, out object[] p_data_out_temp, out p_txtError);
+                int returnProgramLogin = com.ProgramLogin((object[])p_data_in, out object[] p_data_out_temp, out p_txtError);
                 p_data_out = p_data_out_temp;
-                return temp;
+                return returnProgramLogin;
             } catch(System.ServiceModel.FaultException ex) {
                 throw new COMException(ex.Message);
             } catch(System.ServiceModel.CommunicationException ex) {
@@ -299,8 +298,7 @@ namespace KNmIcoedBD
         public int GenerarRMT(object pDataIN)
         {
             try{
-                int returnGenerarRMT = com.GenerarRMT((object[])pDataIN);
-                return returnGenerarRMT;
+                return com.GenerarRMT((object[])pDataIN);
             } catch(System.ServiceModel.FaultException ex) {
                 throw new COMException(ex.Message);
             } catch(System.ServiceModel.CommunicationException ex) {
